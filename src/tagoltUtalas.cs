@@ -1,0 +1,104 @@
+using Ber.CustomControls;
+using Ber.Entities;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using ClassExtensions;
+using System.Linq;
+
+namespace Ber
+{
+    /// <summary>
+    /// Builds a comma-separated bank import file from the transfer items, one row per item, with
+    /// two header lines.
+    /// </summary>
+    internal class TagoltUtalas
+    {
+        private List<Ber.CustomControls.AtutalasiMegbizasControl.AtutalandoElem> Atutalandok;
+
+        public TagoltUtalas(List<Ber.CustomControls.AtutalasiMegbizasControl.AtutalandoElem> atutalandok)
+        {
+            this.Atutalandok = atutalandok;
+        }
+
+        public bool Elkeszit(string MentesiUtvonal)
+        {
+            var firstVallalatiErrol = Atutalandok.FirstOrDefault();
+            // With no items, no file is written and true is returned.
+            if (firstVallalatiErrol == null) return true;
+            // The source account is taken from the first item and used on every row.
+            var vallalatiSzamlaOssze = firstVallalatiErrol.FizetoSzamlaszamFormazott.Replace("-", "");
+            var sorok = new List<string>();
+            sorok.Add("Atutalas ,,,,,,,");
+            sorok.Add("Forrásszámla,Célszámla,Kedvezményezett neve,Összeg,Dátum,Közlemény1,Közlemény2,Közlemény3");
+            foreach (var itteseAtutalando in Atutalandok)
+            {
+                string itemlet = "";
+                itemlet += Segedeszkoz.BankszamlaszamFormazas(vallalatiSzamlaOssze, false) + ",";
+                itemlet += itteseAtutalando.KedvSzamlaszamFormazott.Replace(" ", "") + ",";
+                // Bank fields are limited to 32 characters. The remittance text is split into
+                // three 32-character parts: a 70-character text gives parts of 32, 32 and 6
+                // characters, and anything past 96 is dropped.
+                itemlet += $"\"{itteseAtutalando.Kedvezmenyezett.Left(32)}\",";
+                // The cast to int drops any fractional part.
+                itemlet += (int)itteseAtutalando.Osszeg + ",";
+                // Items without their own order date use the current payroll date.
+                itemlet += (itteseAtutalando.MegbizasKelte ?? Globalis.AktualisSzamfejtesiDatum).ToString("yyyy.MM.dd") + ",";
+                itemlet += $"\"{itteseAtutalando.Kozlemeny.Left(32)}\",";
+                if (itteseAtutalando.Kozlemeny.Length > 32)
+                {
+                    itemlet += $"\"{itteseAtutalando.Kozlemeny.Substring(32).Left(32)}\",";
+                }
+                else
+                {
+                    itemlet += "\"\",";
+                }
+                if (itteseAtutalando.Kozlemeny.Length > 64)
+                {
+                    itemlet += $"\"{itteseAtutalando.Kozlemeny.Substring(64).Left(32)}\"";
+                }
+                else
+                {
+                    itemlet += $"\"\"";
+                }
+                sorok.Add(itemlet);
+            }
+            var AtutalasFileNev = $"atutalas_{Globalis.AktualisVAzon}_{Segedeszkoz.CleanFileName(Adatbazis.DB.vallalat.VNEV)}_{Globalis.AktualisSzamfejtesiDatum:yyyyMMdd}.csv";
+            return Ment(Path.Combine(MentesiUtvonal, AtutalasFileNev), sorok);
+        }
+
+        private bool Ment(string TeljesFileNev, List<string> sorok)
+        {
+            try
+            {
+                // File.Exists is false for a directory path, so CreateDirectory is always called,
+                // and it does nothing if the folder already exists.
+                if (!File.Exists(TeljesFileNev.GetDirectoryNameEx()))
+                {
+                    Directory.CreateDirectory(TeljesFileNev.GetDirectoryNameEx());
+                }
+                using (FileStream fileStream = new FileStream(TeljesFileNev, FileMode.Create))
+                {
+                    // ISO-8859-2 encoding, with CRLF written by hand after every line.
+                    using (StreamWriter streamWriter = new StreamWriter(fileStream, Encoding.GetEncoding("ISO-8859-2")))
+                    {
+                        foreach (var sor in sorok)
+                        {
+                            streamWriter.Write(sor);
+                            streamWriter.Write('\r');
+                            streamWriter.Write('\n');
+                        }
+                    }
+                }
+            }
+            catch
+            {
+                // Errors are only shown to the user; the method still returns true.
+                MsgBox.Hiba("Hiba az elektronikus átutalási állomány előállítása közben!", "Hiba!");
+            }
+            return true;
+        }
+    }
+}
