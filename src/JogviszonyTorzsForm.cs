@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -81,6 +83,207 @@ namespace Ber
         private Label EKHOSportoloTextBox;
 
         static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
+        // Deductions whose rows were deleted; they are removed from the database with OK.
+        readonly List<JOGLEVON> torlendoLevonasok = new List<JOGLEVON>();
+
+        public JogviszonyTorzsForm(JOGVISZONY jogviszony)
+        {
+            this.jogviszony = jogviszony;
+            InitializeComponent();
+            Text = "Jogviszony - " + Segedeszkoz.TeljesNev(jogviszony.SZEMELY, Segedeszkoz.NevTipus.Mostani);
+            AdatokBetoltese();
+            LevGridBetoltese();
+            // Entry and exit dates are fixed once the employment has been paid.
+            belepTextBox.ReadOnly = kilepTextBox.ReadOnly = jogviszony.SZAMFEJT.Any();
+        }
+
+        private void JogviszonyTorzsForm_Shown(object sender, EventArgs e)
+        {
+            // The show/hide rules run once, so the dependent fields match the stored values.
+            ValidateChildren();
+        }
+
+        private void okButton_Click(object sender, EventArgs e)
+        {
+            LevGridView.EndEdit();
+            ValidateChildren();
+            OsForm.DatumValidalas(belepTextBox, errorProviderAll, false);
+            OsForm.DatumValidalas(kilepTextBox, errorProviderAll, true);
+            if (Controls.Cast<Control>().Any(c => KellEMutatni(c) && errorProviderAll.GetError(c) != ""))
+            {
+                MsgBox.Hiba("Hibás adat! A hibás mezőket a mellettük levő jel mutatja.", "Hiba!");
+                return;
+            }
+            AdatokVisszairasa();
+            Adatbazis.DB.SaveDB(true, false, false);
+            DialogResult = DialogResult.OK;
+        }
+
+        private static string Datum(DateTime? datum)
+        {
+            return datum.HasValue ? datum.Value.ToString("yyyy.MM.dd") : "";
+        }
+
+        private static DateTime? Datum(MaskedTextBox textBox)
+        {
+            DateTime datum = OsForm.DatumValidalas(textBox, null, true);
+            return datum == DateTime.MinValue ? (DateTime?)null : datum;
+        }
+
+        private static decimal? Szam(DataGridViewCell cell)
+        {
+            decimal ertek;
+            string szoveg = Convert.ToString(cell.Value).Replace(" ", "").Replace(",", ".");
+            return decimal.TryParse(szoveg, NumberStyles.Number, CultureInfo.InvariantCulture, out ertek) && ertek != 0 ? ertek : (decimal?)null;
+        }
+
+        private void AdatokBetoltese()
+        {
+            belepTextBox.Text = Datum(jogviszony.BELEP);
+            kilepTextBox.Text = Datum(jogviszony.KILEP);
+            foglModListaControl.KivalasztottAzon = jogviszony.FoglalkozasModja;
+            foglJellListaControl.KivalasztottAzon = jogviszony.FoglalkozasJellege;
+            haviberTextBox.ValueDecimal = jogviszony.HAVIBER ?? 0;
+            jogcimListaControl.KivalasztottAzon = jogviszony.Jogcim;
+            jogcDatumTextBox.Text = Datum(jogviszony.JogcimDatum);
+            fEORListaControl.KivalasztottAzon = jogviszony.FEOR;
+            regiFEORListaControl.KivalasztottAzon = jogviszony.RegiFEOR;
+            onTevKltsgTextBox.ValueDecimal = jogviszony.OnTevKoltseghanyad ?? 0;
+            masholTagTextBox.Text = jogviszony.MasholTag;
+            mas36TextBox.Text = jogviszony.Mas36Oras;
+            masikVallNevTextBox.Text = jogviszony.MasikVallNev;
+            masikVallAdoTextBox.Text = jogviszony.MasikVallAdoszam;
+            minJarAlapTagSzochoLista.KivalasztottAzon = jogviszony.MinJarAlapTagSzocho;
+            egyeniSZJAListaControl.KivalasztottAzon = jogviszony.EgyeniSZJA;
+            evaEgyTBAlapTextBox.ValueDecimal = jogviszony.EVAEgyeniTBAlap ?? 0;
+            KATAValasztasaChBox.Text = jogviszony.KATA;
+            KATAMagasabbAdoChBox.Text = jogviszony.KATAMagasabbAdo;
+            szakmTanJarFizModListaControl.KivalasztottAzon = jogviszony.SzakmTanJarFizMod;
+            szakmTanKepzesiIdoListaControl.KivalasztottAzon = jogviszony.SzakmTanKepzesiIdo;
+            fogyatKedvTextBox.Text = jogviszony.FogyatKedv;
+            fogyKedvKezdTextBox.Text = Datum(jogviszony.FogyKedvKezdete);
+            fogyKedvVegTextBox.Text = Datum(jogviszony.FogyKedvVege);
+            hazasKedvTextBox.Text = jogviszony.HazasKedv;
+            hazasKedvKezdTextBox.Text = Datum(jogviszony.HazasKedvKezdete);
+            hazasKedvVegTextBox.Text = Datum(jogviszony.HazasKedvVege);
+            hazasOsszegKedvTextBox.ValueDecimal = jogviszony.HazasKedvMaxOsszeg ?? 0;
+            EKHOValasztasaChBox.Text = jogviszony.EKHO;
+            nemEKHOSzerintAdozoCalcBox.ValueDecimal = jogviszony.NemEKHOSzerintAdozo ?? 0;
+            EKHOsKozteherTeljTextBox.Text = jogviszony.EKHOsKozteherTelj;
+            EKHOSportoloChBox.Text = jogviszony.EKHOSportolo;
+            GYEDMelletiMunkavegzesTextBox.Text = jogviszony.GYEDMelletiMunkavegzes;
+            GYEDMelletiMunkavegzesDatumTolTextBox.Text = Datum(jogviszony.GYEDMelletiMunkavegzesTol);
+            GYEDMelletiMunkavegzesDatumIgTextBox.Text = Datum(jogviszony.GYEDMelletiMunkavegzesIg);
+            GYESMelletiMunkavegzesTextBox.Text = jogviszony.GYESMelletiMunkavegzes;
+            GYESMelletiMunkavegzesDatumTolTextBox.Text = Datum(jogviszony.GYESMelletiMunkavegzesTol);
+            GYESMelletiMunkavegzesDatumIgTextBox.Text = Datum(jogviszony.GYESMelletiMunkavegzesIg);
+        }
+
+        private void AdatokVisszairasa()
+        {
+            jogviszony.BELEP = Datum(belepTextBox);
+            jogviszony.KILEP = Datum(kilepTextBox);
+            jogviszony.FoglalkozasModja = foglModListaControl.KivalasztottAzon;
+            jogviszony.FoglalkozasJellege = foglJellListaControl.KivalasztottAzon;
+            jogviszony.HAVIBER = haviberTextBox.ValueDecimal;
+            jogviszony.Jogcim = jogcimListaControl.KivalasztottAzon;
+            jogviszony.JogcimDatum = Datum(jogcDatumTextBox);
+            jogviszony.FEOR = fEORListaControl.KivalasztottAzon;
+            jogviszony.RegiFEOR = regiFEORListaControl.KivalasztottAzon;
+            jogviszony.OnTevKoltseghanyad = onTevKltsgTextBox.ValueDecimal;
+            jogviszony.MasholTag = masholTagTextBox.Text;
+            jogviszony.Mas36Oras = mas36TextBox.Text;
+            jogviszony.MasikVallNev = masikVallNevTextBox.Text;
+            jogviszony.MasikVallAdoszam = masikVallAdoTextBox.Text;
+            jogviszony.MinJarAlapTagSzocho = minJarAlapTagSzochoLista.KivalasztottAzon;
+            jogviszony.EgyeniSZJA = egyeniSZJAListaControl.KivalasztottAzon;
+            jogviszony.EVAEgyeniTBAlap = evaEgyTBAlapTextBox.ValueDecimal;
+            jogviszony.KATA = KATAValasztasaChBox.Text;
+            jogviszony.KATAMagasabbAdo = KATAMagasabbAdoChBox.Text;
+            jogviszony.SzakmTanJarFizMod = szakmTanJarFizModListaControl.KivalasztottAzon;
+            jogviszony.SzakmTanKepzesiIdo = szakmTanKepzesiIdoListaControl.KivalasztottAzon;
+            jogviszony.FogyatKedv = fogyatKedvTextBox.Text;
+            jogviszony.FogyKedvKezdete = Datum(fogyKedvKezdTextBox);
+            jogviszony.FogyKedvVege = Datum(fogyKedvVegTextBox);
+            jogviszony.HazasKedv = hazasKedvTextBox.Text;
+            jogviszony.HazasKedvKezdete = Datum(hazasKedvKezdTextBox);
+            jogviszony.HazasKedvVege = Datum(hazasKedvVegTextBox);
+            jogviszony.HazasKedvMaxOsszeg = hazasOsszegKedvTextBox.ValueDecimal;
+            jogviszony.EKHO = EKHOValasztasaChBox.Text;
+            jogviszony.NemEKHOSzerintAdozo = nemEKHOSzerintAdozoCalcBox.ValueDecimal;
+            jogviszony.EKHOsKozteherTelj = EKHOsKozteherTeljTextBox.Text;
+            jogviszony.EKHOSportolo = EKHOSportoloChBox.Text;
+            jogviszony.GYEDMelletiMunkavegzes = GYEDMelletiMunkavegzesTextBox.Text;
+            jogviszony.GYEDMelletiMunkavegzesTol = Datum(GYEDMelletiMunkavegzesDatumTolTextBox);
+            jogviszony.GYEDMelletiMunkavegzesIg = Datum(GYEDMelletiMunkavegzesDatumIgTextBox);
+            jogviszony.GYESMelletiMunkavegzes = GYESMelletiMunkavegzesTextBox.Text;
+            jogviszony.GYESMelletiMunkavegzesTol = Datum(GYESMelletiMunkavegzesDatumTolTextBox);
+            jogviszony.GYESMelletiMunkavegzesIg = Datum(GYESMelletiMunkavegzesDatumIgTextBox);
+
+            foreach (JOGLEVON levonas in torlendoLevonasok)
+            {
+                Adatbazis.DB.DbForintBer.DeleteObject(levonas);
+            }
+            int sorrend = 0;
+            foreach (DataGridViewRow sor in LevGridView.Rows)
+            {
+                if (sor.IsNewRow || sor.Cells["NEV"].Value == null)
+                    continue;
+                JOGLEVON levonas = sor.Tag as JOGLEVON;
+                if (levonas == null)
+                {
+                    levonas = new JOGLEVON();
+                    jogviszony.JOGLEVON.Add(levonas);
+                }
+                levonas.LEVAZON = Convert.ToInt32(sor.Cells["NEV"].Value);
+                levonas.LEVFT = Szam(sor.Cells["LEVFT"]);
+                levonas.LEVSZAZ = Szam(sor.Cells["LEVSZAZ"]);
+                levonas.LEVSZMIN = Szam(sor.Cells["LEVSZMIN"]);
+                levonas.SZAZMAX = Szam(sor.Cells["SZAZMAX"]);
+                levonas.LEVMAX = Szam(sor.Cells["LEVMAX"]);
+                levonas.LEVTILTMER = Szam(sor.Cells["LEVTILTMER"]);
+                levonas.Sorrend = ++sorrend;
+            }
+        }
+
+        /// <summary>
+        /// A tag minimum adóalapja akkor alkalmazandó, ha nem tag másik vállalkozásban és nincs 36
+        /// órát elérő más jogviszonya.
+        /// </summary>
+        private void AlapertAlkMinKodokBeallitasa()
+        {
+            minJarAlapTagSzochoLista.KivalasztottAzon = masholTagTextBox.Text != "I" && mas36TextBox.Text != "I" ? "I" : "N";
+        }
+
+        /// <summary>Fix összegű levonásnál a százalékos cellák, százalékosnál az összeg nem írható.</summary>
+        private void SorUjraszamolas(int i)
+        {
+            DataGridViewRow sor = LevGridView.Rows[i];
+            bool osszeges = Szam(sor.Cells["LEVFT"]) != null;
+            sor.Cells["LEVSZAZ"].ReadOnly = sor.Cells["LEVSZMIN"].ReadOnly = sor.Cells["SZAZMAX"].ReadOnly = osszeges;
+            sor.Cells["LEVFT"].ReadOnly = Szam(sor.Cells["LEVSZAZ"]) != null;
+        }
+
+        private void LevonGridComboBetoltese()
+        {
+            NEV.ValueMember = "LEVAZON";
+            NEV.DisplayMember = "NEV";
+            NEV.DataSource = Adatbazis.DB.DbForintBer.LEVON.OrderBy(l => l.NEV).ToList();
+        }
+
+        /// <summary>A sor levonása az OK-val törlődik; sorTorlese esetén a sor is kikerül a táblázatból.</summary>
+        private void LevonasTorlese(DataGridViewRow sor, bool sorTorlese)
+        {
+            if (sor.Tag is JOGLEVON levonas)
+            {
+                torlendoLevonasok.Add(levonas);
+            }
+            if (sorTorlese)
+            {
+                LevGridView.Rows.Remove(sor);
+            }
+        }
 
         #region Kontrollok események
 
@@ -246,7 +449,7 @@ namespace Ber
 
         private void fEORListaControl_Enter(object sender, System.EventArgs e)
         {
-            toolTip.Show("2011.01.01-től hatályos.", fEORListaControl, fEORListaControl.Width);
+            toolTip.Show("2011.01.01-től hatályos.", fEORListaControl, fEORListaControl.Width, 0);
         }
 
         private void jogcDatumTextBox_Enter(object sender, System.EventArgs e)

@@ -23,6 +23,9 @@ namespace Ber
             this.Atutalandok = atutalandok;
         }
 
+        /// <summary>The name of the file written by the last Elkeszit, null when none was written.</summary>
+        public string AtutalasFileNev { get; private set; }
+
         public bool Elkeszit(string MentesiUtvonal)
         {
             var firstVallalatiErrol = Atutalandok.FirstOrDefault();
@@ -65,7 +68,7 @@ namespace Ber
                 }
                 sorok.Add(itemlet);
             }
-            var AtutalasFileNev = $"atutalas_{Globalis.AktualisVAzon}_{Segedeszkoz.CleanFileName(Adatbazis.DB.vallalat.VNEV)}_{Globalis.AktualisSzamfejtesiDatum:yyyyMMdd}.csv";
+            AtutalasFileNev = $"atutalas_{Globalis.AktualisVAzon}_{Segedeszkoz.CleanFileName(Adatbazis.DB.vallalat.VNEV)}_{Globalis.AktualisSzamfejtesiDatum:yyyyMMdd}.csv";
             return Ment(Path.Combine(MentesiUtvonal, AtutalasFileNev), sorok);
         }
 
@@ -95,8 +98,9 @@ namespace Ber
             }
             catch
             {
-                // Errors are only shown to the user; the method still returns true.
+                // The error is shown to the user and false is returned, so the caller reports no success.
                 MsgBox.Hiba("Hiba az elektronikus átutalási állomány előállítása közben!", "Hiba!");
+                return false;
             }
             return true;
         }
