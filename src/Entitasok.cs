@@ -179,5 +179,10 @@ namespace Ber
         [Key]
         public int LEVAZON { get; set; }
         public string NEV { get; set; }
+
+        public override string ToString()
+        {
+            return NEV;
+        }
     }
 }

@@ -87,7 +87,7 @@ namespace Ber
             kilepTextBox.Enter += belepKilepTextBox_Enter;
 
             LevGridView = new GridViewControl { Location = new Point(12, 400), Size = new Size(1016, 170), Name = "LevGridView", TabIndex = mezoSorszam + 1 };
-            NEV = new DataGridViewComboBoxColumn { Name = "NEV", HeaderText = "Levonás", Width = 200 };
+            NEV = new DataGridViewComboBoxColumn { Name = "NEV", HeaderText = "Levonás", Width = 200, CellTemplate = new LevonComboCell() };
             LEVFT = Oszlop("LEVFT", "Összeg (Ft)");
             LEVSZAZ = Oszlop("LEVSZAZ", "Százalék");
             LEVSZMIN = Oszlop("LEVSZMIN", "Százalékos minimum");

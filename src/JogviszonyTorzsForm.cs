@@ -267,9 +267,8 @@ namespace Ber
 
         private void LevonGridComboBetoltese()
         {
-            NEV.ValueMember = "LEVAZON";
-            NEV.DisplayMember = "NEV";
-            NEV.DataSource = Adatbazis.DB.DbForintBer.LEVON.OrderBy(l => l.NEV).ToList();
+            NEV.Items.Clear();
+            NEV.Items.AddRange(Adatbazis.DB.DbForintBer.LEVON.OrderBy(l => l.NEV).ToArray());
         }
 
         /// <summary>A sor levonása az OK-val törlődik; sorTorlese esetén a sor is kikerül a táblázatból.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Ber
@@ -151,5 +152,42 @@ namespace Ber
 
     public class GridViewControl : DataGridView
     {
+        /// <summary>
+        /// The selected rows are removed here, each between UserDeletingRow and UserDeletedRow, as
+        /// Windows does: Mono removes them on Delete without raising either event.
+        /// </summary>
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Delete || !AllowUserToDeleteRows || IsCurrentCellInEditMode)
+                return base.ProcessDataGridViewKey(e);
+            foreach (DataGridViewRow sor in SelectedRows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList())
+            {
+                DataGridViewRowCancelEventArgs torles = new DataGridViewRowCancelEventArgs(sor);
+                OnUserDeletingRow(torles);
+                if (torles.Cancel)
+                    continue;
+                Rows.Remove(sor);
+                OnUserDeletedRow(new DataGridViewRowEventArgs(sor));
+            }
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Levonás választó cella: a tárolt LEVAZON kódhoz a levonás nevét mutatja, a választott névből
+    /// a kódot veszi vissza.
+    /// </summary>
+    public class LevonComboCell : DataGridViewComboBoxCell
+    {
+        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter,
+            TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        {
+            return Convert.ToString(Items.OfType<LEVON>().FirstOrDefault(l => Equals(l.LEVAZON, value)));
+        }
+
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            return Items.OfType<LEVON>().FirstOrDefault(l => l.NEV == Convert.ToString(formattedValue))?.LEVAZON;
+        }
     }
 }
