@@ -69,10 +69,10 @@ namespace Ber
             {
                 MessageBox.Show("A program nem találja a konfigurációs állományt vagy a konfigurációs állomány sérült! Indítsa újra a programot, az újraindítás során a program megpróbálja kijavítani a hibát.");
                 log.Error(ex);
-                // The config error caught here wraps the one that names the broken file; deleting
-                // that file lets the next start rebuild it from defaults, which is why the user is
-                // told to restart.
-                string configFile = ((ConfigurationErrorsException)ex.InnerException).Filename;
+                // The config error caught here wraps the one that names the broken file (under Mono
+                // it names the file itself); deleting that file lets the next start rebuild it from
+                // defaults, which is why the user is told to restart.
+                string configFile = ((ex.InnerException as ConfigurationErrorsException) ?? ex).Filename;
                 try
                 {
                     File.Delete(configFile);
