@@ -38,7 +38,7 @@ namespace Ber
             {
                 using (SqliteCommand parancs = kapcsolat.CreateCommand())
                 {
-                    parancs.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Adatbazis).Assembly.Location), "schema.sql"));
+                    parancs.CommandText = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql"));
                     parancs.ExecuteNonQuery();
                 }
             }

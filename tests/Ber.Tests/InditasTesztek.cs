@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Ber.Tests
+{
+    public class InditasTesztek
+    {
+        public InditasTesztek()
+        {
+            KozoasApplikaciosAdatok.Mappa = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        }
+
+        [Fact]
+        public void KozosAdatok_LetrehozvaMentveVisszaolvashatok()
+        {
+            KozoasApplikaciosAdatok adatok = new KozoasApplikaciosAdatok();
+            Assert.False(adatok.Letezik());
+            Assert.True(adatok.FileesMappaLetrehozas());
+            adatok.LokalisHasznalat = false;
+            adatok.AdatbazisUtvonal = "/adat/Ber.db";
+            adatok.AdatokMentese();
+            File.SetAttributes(KozoasApplikaciosAdatok.FileNev, FileAttributes.ReadOnly);
+
+            KozoasApplikaciosAdatok visszaolvasott = new KozoasApplikaciosAdatok();
+            visszaolvasott.KozosAdatTeruletFileokEllenorzese();
+            Assert.False(File.GetAttributes(KozoasApplikaciosAdatok.FileNev).HasFlag(FileAttributes.ReadOnly));
+            Assert.True(visszaolvasott.Letezik());
+            Assert.True(visszaolvasott.AdatokBetoltese());
+            Assert.False(visszaolvasott.LokalisHasznalat);
+            Assert.Equal("/adat/Ber.db", visszaolvasott.AdatbazisFileNev);
+
+            File.WriteAllText(KozoasApplikaciosAdatok.FileNev, "<KozosAdatok><LokalisHasznalat>talan");
+            KozoasApplikaciosAdatok serult = new KozoasApplikaciosAdatok();
+            Assert.False(serult.AdatokBetoltese());
+            Assert.Equal(Path.Combine(KozoasApplikaciosAdatok.Mappa, "Ber.db"), serult.AdatbazisFileNev);
+        }
+
+        [Fact]
+        public void Tulajdonos_LicenszekAFileSoraibol()
+        {
+            Assert.Equal(0, new Tulajdonos().LicenszekSzama());
+
+            Directory.CreateDirectory(KozoasApplikaciosAdatok.Mappa);
+            File.WriteAllText(Tulajdonos.LicenszFileNev, "Minta Kft.;12345676-2-41\n");
+            Assert.Equal(1, new Tulajdonos().LicenszekSzama());
+
+            File.AppendAllText(Tulajdonos.LicenszFileNev, "Másik Bt.;87654321-1-13\n");
+            Tulajdonos tulajdonos = new Tulajdonos();
+            Assert.Equal(2, tulajdonos.LicenszekSzama());
+            Assert.Equal(1, tulajdonos.Licenszek(false)[1].Sorszam);
+            Assert.Equal("Másik Bt.", tulajdonos.Licenszek(false)[1].Nev);
+        }
+    }
+}
