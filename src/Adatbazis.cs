@@ -7,7 +7,7 @@ using Microsoft.Data.Sqlite;
 
 namespace Ber
 {
-    /// <summary>A megnyitott adatbázis és az aktuális cég.</summary>
+    /// <summary>The open database and the current company.</summary>
     public class Adatbazis
     {
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
@@ -17,7 +17,7 @@ namespace Ber
         public ForintBerEntities DbForintBer;
         public VALLAL vallalat;
 
-        /// <summary>A mintacég; az UtolsoLekezeltUzenetSzama mezője az adatbázis frissítési szintje.</summary>
+        /// <summary>The sample company; its UtolsoLekezeltUzenetSzama holds the database's update stage.</summary>
         public int PeldaCegVAzon
         {
             get { return 1; }
@@ -28,7 +28,7 @@ namespace Ber
             SQLitePCL.Batteries_V2.Init();
         }
 
-        /// <summary>Megnyitja az adatbázis állományt; ha nincs, a schema.sql alapján létrehozza.</summary>
+        /// <summary>Opens the database file, creating it from schema.sql when it is missing.</summary>
         public Adatbazis(string fileNev)
         {
             bool uj = !File.Exists(fileNev);

@@ -1,6 +1,6 @@
 namespace Ber
 {
-    /// <summary>Kódtáblák értékei: az érték a név végén álló kód.</summary>
+    /// <summary>Code table values: each value is the code at the end of its name.</summary>
     public static class Allando
     {
         public static class KoltseghelyTipusa

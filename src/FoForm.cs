@@ -7,7 +7,7 @@ using Ber.CustomControls;
 
 namespace Ber
 {
-    /// <summary>A főablak: cég és számfejtési hónap választása, a cég jogviszonyai, átutalás, szerviz.</summary>
+    /// <summary>The main window: company and payroll month, the company's employments, transfer order, service menu.</summary>
     public class FoForm : Form
     {
         private readonly ComboBox cegComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(140, 36), Width = 260 };

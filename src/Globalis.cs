@@ -2,7 +2,7 @@ using System;
 
 namespace Ber
 {
-    /// <summary>A program egészére érvényes állapot.</summary>
+    /// <summary>State shared by the whole program.</summary>
     static class Globalis
     {
         public static Tulajdonos Tulajdonos;

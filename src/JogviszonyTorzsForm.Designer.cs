@@ -113,7 +113,7 @@ namespace Ber
             ResumeLayout(false);
         }
 
-        /// <summary>A következő helyre teszi a mezőt a feliratával, három oszlopban.</summary>
+        /// <summary>Places the field and its caption in the next slot, in three columns.</summary>
         private void Mezo(Control mezo, Label label, string felirat)
         {
             int x = 12 + mezoSorszam / 14 * 345;

@@ -248,15 +248,15 @@ namespace Ber
         }
 
         /// <summary>
-        /// A tag minimum adóalapja akkor alkalmazandó, ha nem tag másik vállalkozásban és nincs 36
-        /// órát elérő más jogviszonya.
+        /// The member's minimum tax base applies when the member has neither another membership nor
+        /// another employment of 36 hours.
         /// </summary>
         private void AlapertAlkMinKodokBeallitasa()
         {
             minJarAlapTagSzochoLista.KivalasztottAzon = masholTagTextBox.Text != "I" && mas36TextBox.Text != "I" ? "I" : "N";
         }
 
-        /// <summary>Fix összegű levonásnál a százalékos cellák, százalékosnál az összeg nem írható.</summary>
+        /// <summary>A fixed amount locks the row's percent cells; a percent locks its amount.</summary>
         private void SorUjraszamolas(int i)
         {
             DataGridViewRow sor = LevGridView.Rows[i];
@@ -271,7 +271,7 @@ namespace Ber
             NEV.Items.AddRange(Adatbazis.DB.DbForintBer.LEVON.OrderBy(l => l.NEV).ToArray());
         }
 
-        /// <summary>A sor levonása az OK-val törlődik; sorTorlese esetén a sor is kikerül a táblázatból.</summary>
+        /// <summary>The row's deduction is deleted with OK; with sorTorlese the row also leaves the grid.</summary>
         private void LevonasTorlese(DataGridViewRow sor, bool sorTorlese)
         {
             if (sor.Tag is JOGLEVON levonas)

@@ -7,8 +7,8 @@ using log4net;
 namespace Ber
 {
     /// <summary>
-    /// A gép minden felhasználójának közös applikációs adatai, XML állományban a közös
-    /// adatterületen (CommonApplicationData\Ber).
+    /// The application data shared by every user of the machine, an XML file in the shared data
+    /// folder (CommonApplicationData\Ber).
     /// </summary>
     public class KozoasApplikaciosAdatok
     {
@@ -24,7 +24,7 @@ namespace Ber
             get { return Path.Combine(Mappa, "KozosAdatok.xml"); }
         }
 
-        /// <summary>Lokális használatnál a közös adatterület Ber.db állománya.</summary>
+        /// <summary>With local use, Ber.db in the shared data folder.</summary>
         public string AdatbazisFileNev
         {
             get { return LokalisHasznalat ? Path.Combine(Mappa, "Ber.db") : AdatbazisUtvonal; }

@@ -12,7 +12,7 @@ namespace Ber
 
     public enum MsgBoxDialogResult { OK, Yes, No, CustomButton1, CustomButton2 }
 
-    /// <summary>A program saját üzenetablaka.</summary>
+    /// <summary>The program's own message box.</summary>
     public class MsgBox : Form
     {
         private MsgBoxDialogResult eredmeny;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace Ber
 {
-    /// <summary>A program űrlapjainak őse: közös hibajelző, súgó és dátum ellenőrzések.</summary>
+    /// <summary>Base of the program's forms: shared error provider, tooltip and date checks.</summary>
     public class OsForm : Form
     {
         protected ErrorProvider errorProviderAll;
@@ -18,15 +18,15 @@ namespace Ber
             toolTip = new ToolTip();
         }
 
-        /// <summary>A mező látszik és használható, tehát ellenőrizni kell.</summary>
+        /// <summary>The control is shown and enabled, so it is checked.</summary>
         protected bool KellEMutatni(Control control)
         {
             return control.Visible && control.Enabled;
         }
 
         /// <summary>
-        /// A dátum (éééé.hh.nn), vagy DateTime.MinValue, ha üres vagy hibás. Üres mezőre csak akkor
-        /// nincs hiba, ha uresLehet; null hibajelzőnél hibát sem jelez.
+        /// The date (yyyy.MM.dd), or DateTime.MinValue when empty or invalid. Empty is no error only
+        /// when uresLehet; a null provider sets no error.
         /// </summary>
         public static DateTime DatumValidalas(MaskedTextBox textBox, ErrorProvider errorProvider, bool uresLehet)
         {
@@ -47,8 +47,8 @@ namespace Ber
         }
 
         /// <summary>
-        /// Ha mindkét dátum érvényes és a tól későbbi az ignál, a hiba a tól (tolraHiba) vagy az ig
-        /// mezőre kerül; sorrendben levő dátumoknál a sorrend hiba törlődik.
+        /// When both dates are valid and the start is later than the end, the error goes on the start
+        /// (tolraHiba) or the end box; dates in order clear it.
         /// </summary>
         public static void TolIgDatumEllenorzes(MaskedTextBox tolTextBox, MaskedTextBox igTextBox, bool tolraHiba, ErrorProvider errorProvider)
         {
@@ -68,7 +68,7 @@ namespace Ber
         }
     }
 
-    /// <summary>Kódlista: legördülő "kód - megnevezés" elemekkel, az első elem üres.</summary>
+    /// <summary>Code list: a drop-down of "code - name" items, the first one empty.</summary>
     public class ListaUserControl : ComboBox
     {
         public ListaUserControl()
@@ -96,7 +96,7 @@ namespace Ber
         }
     }
 
-    /// <summary>Számmező: magyar formátumú szám a megadott tizedesjegyekkel.</summary>
+    /// <summary>Number box: a number in Hungarian format with the given decimals.</summary>
     public class CalcBox : TextBox
     {
         public int TizedesJegyek { get; set; }
@@ -106,7 +106,7 @@ namespace Ber
             TextAlign = HorizontalAlignment.Right;
         }
 
-        /// <summary>Az érték szövegként a tizedesjegyeivel, üres mezőnél "0".</summary>
+        /// <summary>The value as text with its decimals, "0" when empty.</summary>
         public string Value
         {
             get { return ValueDecimal.ToString("F" + TizedesJegyek, CultureInfo.InvariantCulture); }
@@ -130,7 +130,7 @@ namespace Ber
         }
     }
 
-    /// <summary>Egybetűs választó mező: csak a Betuk közül fogad el (pl. "IN", vagy "X" és üres).</summary>
+    /// <summary>One-letter choice box: takes only the letters in Betuk ("IN", or "X" and empty).</summary>
     public class ChooseBox : TextBox
     {
         public string Betuk { get; set; } = "IN";
@@ -174,8 +174,8 @@ namespace Ber
     }
 
     /// <summary>
-    /// Levonás választó cella: a tárolt LEVAZON kódhoz a levonás nevét mutatja, a választott névből
-    /// a kódot veszi vissza.
+    /// Deduction choice cell: shows the deduction's name for the stored LEVAZON code and takes the
+    /// code back from the chosen name (Mono's cell shows neither DisplayMember nor ValueMember).
     /// </summary>
     public class LevonComboCell : DataGridViewComboBoxCell
     {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace Ber
 {
-    /// <summary>Általános segédfüggvények.</summary>
+    /// <summary>General helpers.</summary>
     public static class Segedeszkoz
     {
         public enum NevTipus { Mostani }
@@ -17,13 +17,13 @@ namespace Ber
             return $"{szemely.VEZNEV} {szemely.KERNEV}";
         }
 
-        /// <summary>A számfejtéskori név.</summary>
+        /// <summary>The name as on the payroll row.</summary>
         public static string TeljesNev(SZAMFEJT szamfejt)
         {
             return $"{szamfejt.VEZNEV} {szamfejt.KERNEV}";
         }
 
-        /// <summary>A számjegyek nyolcas csoportokban, kötőjellel (szóközzel) elválasztva.</summary>
+        /// <summary>The digits in groups of eight, joined by hyphens (spaces with szokozzel).</summary>
         public static string BankszamlaszamFormazas(string szamlaszam, bool szokozzel)
         {
             string szamjegyek = new string((szamlaszam ?? "").Where(char.IsDigit).ToArray());
@@ -37,8 +37,8 @@ namespace Ber
         }
 
         /// <summary>
-        /// Adószám (12345678-1-12) ellenőrzése: a 8. számjegy az első hét 9, 7, 3, 1, 9, 7, 3 súlyú
-        /// összegének ellenőrző számjegye.
+        /// Checks a tax number (12345678-1-12): the eighth digit is the check digit of the first seven
+        /// weighted 9, 7, 3, 1, 9, 7, 3.
         /// </summary>
         public static bool AdoszamEllenorzes(string adoszam, bool uresLehet)
         {
@@ -50,7 +50,7 @@ namespace Ber
         }
     }
 
-    /// <summary>Homokóra kurzor a Dispose-ig.</summary>
+    /// <summary>Wait cursor until disposed.</summary>
     public class HourGlass : IDisposable
     {
         public HourGlass()
@@ -64,7 +64,7 @@ namespace Ber
         }
     }
 
-    /// <summary>Egysoros szövegmezőben az Enter a Tab-hoz hasonlóan a következő mezőre lép.</summary>
+    /// <summary>Enter in a single-line text field moves on to the next field, as Tab does.</summary>
     public class MessageFilter : IMessageFilter
     {
         private const int WM_KEYDOWN = 0x100;
@@ -89,7 +89,7 @@ namespace Ber
             return string.IsNullOrEmpty(s);
         }
 
-        /// <summary>Egész forintra kerekít, a felet felfelé.</summary>
+        /// <summary>Rounds to whole forints, half away from zero.</summary>
         public static decimal Kerekit(this decimal d)
         {
             return Math.Round(d, 0, MidpointRounding.AwayFromZero);
@@ -105,7 +105,7 @@ namespace Ber
             return d.HasValue ? d.Value.toStringHu(minTizedes, maxTizedes) : "";
         }
 
-        /// <summary>Üres szöveg nulla vagy hiányzó összegre.</summary>
+        /// <summary>Empty text for a zero or missing amount.</summary>
         public static string toStringOsszegUres(this decimal d, int tizedes, bool tagolt)
         {
             return d == 0 ? "" : tagolt ? d.toStringHu(tizedes, tizedes) : d.ToString("F" + tizedes, huFormatum);

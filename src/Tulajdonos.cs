@@ -14,8 +14,8 @@ namespace Ber
     }
 
     /// <summary>
-    /// A telepítés licenszei: a közös adatterület licensz.txt állománya, soronként egy licensz
-    /// (név;adószám). Ha nincs állomány, nincs licensz.
+    /// The installation's licences: licensz.txt in the shared data folder, one licence a line
+    /// (name;tax number). No file means no licence.
     /// </summary>
     public class Tulajdonos
     {
@@ -54,7 +54,7 @@ namespace Ber
         }
     }
 
-    /// <summary>Több licensz esetén ebből választja ki a felhasználó, melyikkel dolgozik.</summary>
+    /// <summary>With several licences the user chooses here which one to work with.</summary>
     public class LicenszValasztoForm : Form
     {
         private readonly ListBox licenszListBox = new ListBox { Left = 12, Top = 12, Width = 360, Height = 160 };

@@ -1,4 +1,4 @@
--- Az adatbázis szerkezete és a mintacég adatai (SQLite). A program új adatbázis állománynál futtatja.
+-- The database's tables and the sample company (SQLite). The program runs this for a new database file.
 CREATE TABLE VALLAL (VAzon INTEGER PRIMARY KEY, VNEV TEXT, VTIPUS TEXT, KELLKTG TEXT, BANKSZLA TEXT,
     UtolsoLekezeltUzenetSzama INTEGER NOT NULL DEFAULT 0, NemFotevGyakorlatiKepz INTEGER, GyakorlatiKepzes TEXT);
 CREATE TABLE SZEMELY (SZEMELYAZ INTEGER PRIMARY KEY, VAzon INTEGER NOT NULL, VEZNEV TEXT, KERNEV TEXT, BANKSZLA TEXT, EKHOMaximum NUMERIC);

@@ -8,8 +8,8 @@ using System.Windows.Forms;
 namespace Ber.CustomControls
 {
     /// <summary>
-    /// Az aktuális cég aktuális havi nettó béreinek átutalása: a tételek listája és a banki
-    /// import állomány (TagoltUtalas) elkészítése a választott mappába.
+    /// The transfer of the current company's net pay for the current month: lists the items and
+    /// writes the bank import file (TagoltUtalas) into the chosen folder.
     /// </summary>
     public class AtutalasiMegbizasControl : UserControl
     {

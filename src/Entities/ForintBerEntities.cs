@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 
 namespace Ber.Entities
 {
-    /// <summary>Az adatbázis környezete, a program korábbi (EF4) hívásaival.</summary>
+    /// <summary>The database context, with the EF4-style members the program calls.</summary>
     public class ForintBerEntities : DbContext
     {
         private readonly DbConnection kapcsolat;
@@ -24,7 +24,7 @@ namespace Ber.Entities
         public DbSet<JOGLEVON> JOGLEVON { get; set; }
         public DbSet<LEVON> LEVON { get; set; }
 
-        /// <summary>Az adatbázis; a BeginTransaction tranzakciójához csatlakozik a többi hívás.</summary>
+        /// <summary>The database; ExecuteStoreCommand and SaveChanges join the transaction its BeginTransaction starts.</summary>
         public DatabaseFacade Connection
         {
             get { return Database; }

@@ -4,7 +4,7 @@ using System.Configuration;
 
 namespace Ber.Properties
 {
-    /// <summary>A program felhasználói beállításai (user.config).</summary>
+    /// <summary>The program's user settings (user.config).</summary>
     internal sealed class Settings : ApplicationSettingsBase
     {
         private static readonly Settings defaultInstance = (Settings)Synchronized(new Settings());

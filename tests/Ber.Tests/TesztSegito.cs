@@ -12,7 +12,7 @@ namespace Ber.Tests
 {
     static class TesztSegito
     {
-        /// <summary>A schema.sql mintaadataival új adatbázis állomány, ez lesz az Adatbazis.DB.</summary>
+        /// <summary>A new database file with schema.sql's sample data, made Adatbazis.DB.</summary>
         public static string UjAdatbazis()
         {
             string fileNev = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
@@ -21,7 +21,7 @@ namespace Ber.Tests
             return fileNev;
         }
 
-        /// <summary>Saját kapcsolaton futtatott SQL; az első sor első oszlopát adja vissza.</summary>
+        /// <summary>Runs SQL on a connection of its own; returns the first column of the first row.</summary>
         public static object Sql(string fileNev, string sql)
         {
             using (SqliteConnection kapcsolat = new SqliteConnection("Data Source=" + fileNev))
@@ -35,8 +35,8 @@ namespace Ber.Tests
     }
 
     /// <summary>
-    /// Megnyomja a felbukkanó üzenetablakok közül a megadott feliratú gombot, és feljegyzi az
-    /// ablakok szövegét.
+    /// Clicks the button with one of the given texts in each message box that opens, and records
+    /// the boxes' texts.
     /// </summary>
     sealed class Valaszolo : IDisposable
     {
