@@ -506,18 +506,18 @@ namespace Ber
             if (masholTagTextBox.Text == "N" && mas36TextBox.Text == "N"
                 && foglModListaControl.KivalasztottAzon == Allando.FoglalkoztatasModja.MellekFoglalkozas2)
             {
-                errorProviderAll.SetError(sender as TextBox, "Mellékfoglalkozású társas vállalkozó vagy tag másik vállakozásban, " +
+                errorProviderAll.SetError(sender as TextBox ?? masholTagTextBox, "Mellékfoglalkozású társas vállalkozó vagy tag másik vállakozásban, " +
                     "vagy van 36 órát elérő más jogviszonya!");
             }
             else if (masholTagTextBox.Text == "I" && mas36TextBox.Text == "I"
                     && foglModListaControl.KivalasztottAzon == Allando.FoglalkoztatasModja.MellekFoglalkozas2)
             {
-                errorProviderAll.SetError(sender as TextBox, "A tag másik vállakozásban és a van 36 órát elérő "+
+                errorProviderAll.SetError(sender as TextBox ?? masholTagTextBox, "A tag másik vállakozásban és a van 36 órát elérő "+
                     "más jogviszonya lehetőségek közül csak az egyiket lehet jelölni!");
             }
             else
             {
-                errorProviderAll.SetError(sender as TextBox, "");
+                errorProviderAll.SetError(sender as TextBox ?? masholTagTextBox, "");
             }
 
             // The default codes are recomputed after every change of either flag, whatever the

@@ -218,9 +218,9 @@ namespace Ber
             }
             Cursor.Show();
             MsgBox.Hiba("Hiba: " + t.Exception.Message, "Hiba!");
-            // The failed control is enabled again so the user can retry; foForm is assumed not
-            // null here.
-            if (foForm.ActiveControl != null)
+            // The failed control is enabled again so the user can retry; before the main form
+            // exists there is none.
+            if (foForm?.ActiveControl != null)
             {
                 foForm.ActiveControl.Enabled = true;
             }

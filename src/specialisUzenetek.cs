@@ -200,6 +200,8 @@ namespace Ber
                 catch (Exception ex)
                 {
                     adatbazisTransaction.Rollback();
+                    // The stage is read back, so a later save does not mark the rolled-back step done.
+                    Adatbazis.DB.DbForintBer.Entry(vallalat).Reload();
                     // Rethrowing with "throw ex" replaces the stack trace with this method's.
                     throw ex;
                 }
@@ -239,6 +241,7 @@ namespace Ber
                 catch (Exception ex)
                 {
                     adatbazisTransaction.Rollback();
+                    Adatbazis.DB.DbForintBer.Entry(vallalat).Reload();
                     throw ex;
                 }
             }
@@ -267,6 +270,7 @@ namespace Ber
                 catch (Exception ex)
                 {
                     adatbazisTransaction.Rollback();
+                    Adatbazis.DB.DbForintBer.Entry(vallalat).Reload();
                     throw ex;
                 }
             }
@@ -299,6 +303,7 @@ namespace Ber
                 catch (Exception ex)
                 {
                     adatbazisTransaction.Rollback();
+                    Adatbazis.DB.DbForintBer.Entry(vallalat).Reload();
                     throw ex;
                 }
             }
@@ -336,6 +341,7 @@ namespace Ber
                 catch (Exception ex)
                 {
                     adatbazisTransaction.Rollback();
+                    Adatbazis.DB.DbForintBer.Entry(vallalat).Reload();
                     throw ex;
                 }
             }
@@ -365,6 +371,7 @@ namespace Ber
                 catch (Exception ex)
                 {
                     adatbazisTransaction.Rollback();
+                    Adatbazis.DB.DbForintBer.Entry(vallalat).Reload();
                     throw ex;
                 }
             }

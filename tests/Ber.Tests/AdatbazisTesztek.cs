@@ -37,6 +37,22 @@ namespace Ber.Tests
         }
 
         [Fact]
+        public void CegfuggetlenUzenetek_VisszavontLepesFuggobenMarad()
+        {
+            string db = TesztSegito.UjAdatbazis();
+            TesztSegito.Sql(db, "INSERT INTO ParamRiportMezoTipus (Azonosito) VALUES (250)");
+            using (new Valaszolo("OK"))
+            {
+                Assert.ThrowsAny<Exception>(() => SpecialisUzenetek.CegfuggetlenUzenetek());
+            }
+
+            // A later save leaves the rolled-back step pending.
+            Adatbazis.DB.SaveDB(false, true, true);
+            Assert.Equal(1L, TesztSegito.Sql(db, "SELECT UtolsoLekezeltUzenetSzama FROM VALLAL WHERE VAzon = 1"));
+            Assert.Equal(1L, TesztSegito.Sql(db, "SELECT count(*) FROM Nyilatkozatok"));
+        }
+
+        [Fact]
         public void DBRep2_IdegenEsIsmetlodoEltartottKapcsolatotTorol()
         {
             string db = TesztSegito.UjAdatbazis();

@@ -93,6 +93,20 @@ namespace Ber.Tests
         }
 
         [Fact]
+        public void MasholTag_KodjaiKodbolFrissithetok()
+        {
+            TesztSegito.UjAdatbazis();
+            using (JogviszonyTorzsForm form = Megnyitas(1))
+            {
+                Mezo<ChooseBox>(form, "masholTagTextBox").Text = "I";
+                // With no sender, as the handler allows for a refresh from code.
+                typeof(JogviszonyTorzsForm).GetMethod("mashol_36oras_Validating", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
+                Assert.True(Mezo<MaskedTextBox>(form, "masikVallAdoTextBox").Visible);
+                Assert.Equal("N", Mezo<ListaUserControl>(form, "minJarAlapTagSzochoLista").KivalasztottAzon);
+            }
+        }
+
+        [Fact]
         public void DatumValidalasEsTolIgSorrend()
         {
             ErrorProvider hibak = new ErrorProvider();
