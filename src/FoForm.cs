@@ -43,7 +43,7 @@ namespace Ber
 
         private void FoForm_Load(object sender, EventArgs e)
         {
-            Adatbazis.DB = new Adatbazis(Globalis.kozoasApplikaciosAdatok.AdatbazisFileNev);
+            Adatbazis.DB = new Adatbazis(Globalis.kozosApplikaciosAdatok.AdatbazisFileNev);
             SpecialisUzenetek.CegfuggetlenUzenetek();
             cegComboBox.DisplayMember = "VNEV";
             cegComboBox.DataSource = Adatbazis.DB.DbForintBer.VALLAL.OrderBy(v => v.VNEV).ToList();

@@ -7,7 +7,7 @@ namespace Ber
     {
         public static Tulajdonos Tulajdonos;
         public static int LicenszSorszam;
-        public static KozoasApplikaciosAdatok kozoasApplikaciosAdatok;
+        public static KozosApplikaciosAdatok kozosApplikaciosAdatok;
         // Set after an unhandled UI error, so closing the main window does not ask first.
         public static bool HibaMiattKozvetlenulKiLehetLepni = false;
         public static int AktualisVAzon;

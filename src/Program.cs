@@ -113,26 +113,26 @@ namespace Ber
                 Globalis.LicenszSorszam = lvf.Index;
             }
 
-            Globalis.kozoasApplikaciosAdatok = new KozoasApplikaciosAdatok();
-            Globalis.kozoasApplikaciosAdatok.KozosAdatTeruletFileokEllenorzese();
+            Globalis.kozosApplikaciosAdatok = new KozosApplikaciosAdatok();
+            Globalis.kozosApplikaciosAdatok.KozosAdatTeruletFileokEllenorzese();
             // The shared data area is read if it exists, otherwise created and filled with
             // defaults; on either failure the program goes on using a local database.
-            if (Globalis.kozoasApplikaciosAdatok.Letezik())
+            if (Globalis.kozosApplikaciosAdatok.Letezik())
             {
-                if (!Globalis.kozoasApplikaciosAdatok.AdatokBetoltese())
+                if (!Globalis.kozosApplikaciosAdatok.AdatokBetoltese())
                 {
                     MsgBox.Show("A program nem tudja olvasni a közös applikációs adatokat, az alapértelmezett értéket használja: lokális adatbázis az alapértelmezett elérési úton!", "Hiba", MsgButtons.OK, MsgBoxIcon.Error, MessageBoxDefaultButton.Button1, MsgBoxAnimateStyle.FadeIn, "", "", "");
                 }
             }
             else
             {
-                if (!Globalis.kozoasApplikaciosAdatok.FileesMappaLetrehozas())
+                if (!Globalis.kozosApplikaciosAdatok.FileesMappaLetrehozas())
                 {
                     MsgBox.Show("A program nem tudja létrehozni a közös applikációs adatokat, az alapértelmezett értéket használja: lokális adatbázis az alapértelmezett elérési úton!", "Hiba", MsgButtons.OK, MsgBoxIcon.Error, MessageBoxDefaultButton.Button1, MsgBoxAnimateStyle.FadeIn, "", "", "");
                 }
                 else
                 {
-                    Globalis.kozoasApplikaciosAdatok.AdatokMentese();
+                    Globalis.kozosApplikaciosAdatok.AdatokMentese();
                 }
             }
 
@@ -157,7 +157,7 @@ namespace Ber
                 log.Error("Nem kezelt kivétel.", ex);
                 // The wording depends on whether the shared data points to local use; otherwise
                 // the error is taken as a possible change made by another running instance.
-                if (Globalis.kozoasApplikaciosAdatok.LokalisHasznalat)
+                if (Globalis.kozosApplikaciosAdatok.LokalisHasznalat)
                 {
                     MsgBox.Hiba("Hiba !", "Hiba!");
                 }

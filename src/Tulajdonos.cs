@@ -23,7 +23,7 @@ namespace Ber
 
         public static string LicenszFileNev
         {
-            get { return Path.Combine(KozoasApplikaciosAdatok.Mappa, "licensz.txt"); }
+            get { return Path.Combine(KozosApplikaciosAdatok.Mappa, "licensz.txt"); }
         }
 
         public Tulajdonos()

@@ -8,32 +8,32 @@ namespace Ber.Tests
     {
         public InditasTesztek()
         {
-            KozoasApplikaciosAdatok.Mappa = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            KozosApplikaciosAdatok.Mappa = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         }
 
         [Fact]
         public void KozosAdatok_LetrehozvaMentveVisszaolvashatok()
         {
-            KozoasApplikaciosAdatok adatok = new KozoasApplikaciosAdatok();
+            KozosApplikaciosAdatok adatok = new KozosApplikaciosAdatok();
             Assert.False(adatok.Letezik());
             Assert.True(adatok.FileesMappaLetrehozas());
             adatok.LokalisHasznalat = false;
             adatok.AdatbazisUtvonal = "/adat/Ber.db";
             adatok.AdatokMentese();
-            File.SetAttributes(KozoasApplikaciosAdatok.FileNev, FileAttributes.ReadOnly);
+            File.SetAttributes(KozosApplikaciosAdatok.FileNev, FileAttributes.ReadOnly);
 
-            KozoasApplikaciosAdatok visszaolvasott = new KozoasApplikaciosAdatok();
+            KozosApplikaciosAdatok visszaolvasott = new KozosApplikaciosAdatok();
             visszaolvasott.KozosAdatTeruletFileokEllenorzese();
-            Assert.False(File.GetAttributes(KozoasApplikaciosAdatok.FileNev).HasFlag(FileAttributes.ReadOnly));
+            Assert.False(File.GetAttributes(KozosApplikaciosAdatok.FileNev).HasFlag(FileAttributes.ReadOnly));
             Assert.True(visszaolvasott.Letezik());
             Assert.True(visszaolvasott.AdatokBetoltese());
             Assert.False(visszaolvasott.LokalisHasznalat);
             Assert.Equal("/adat/Ber.db", visszaolvasott.AdatbazisFileNev);
 
-            File.WriteAllText(KozoasApplikaciosAdatok.FileNev, "<KozosAdatok><LokalisHasznalat>talan");
-            KozoasApplikaciosAdatok serult = new KozoasApplikaciosAdatok();
+            File.WriteAllText(KozosApplikaciosAdatok.FileNev, "<KozosAdatok><LokalisHasznalat>talan");
+            KozosApplikaciosAdatok serult = new KozosApplikaciosAdatok();
             Assert.False(serult.AdatokBetoltese());
-            Assert.Equal(Path.Combine(KozoasApplikaciosAdatok.Mappa, "Ber.db"), serult.AdatbazisFileNev);
+            Assert.Equal(Path.Combine(KozosApplikaciosAdatok.Mappa, "Ber.db"), serult.AdatbazisFileNev);
         }
 
         [Fact]
@@ -41,7 +41,7 @@ namespace Ber.Tests
         {
             Assert.Equal(0, new Tulajdonos().LicenszekSzama());
 
-            Directory.CreateDirectory(KozoasApplikaciosAdatok.Mappa);
+            Directory.CreateDirectory(KozosApplikaciosAdatok.Mappa);
             File.WriteAllText(Tulajdonos.LicenszFileNev, "Minta Kft.;12345676-2-41\n");
             Assert.Equal(1, new Tulajdonos().LicenszekSzama());
 

@@ -10,7 +10,7 @@ namespace Ber
     /// The application data shared by every user of the machine, an XML file in the shared data
     /// folder (CommonApplicationData\Ber).
     /// </summary>
-    public class KozoasApplikaciosAdatok
+    public class KozosApplikaciosAdatok
     {
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
