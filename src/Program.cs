@@ -17,7 +17,7 @@ namespace Ber
         public static bool TestMod = false;
         public static bool NOUAC = false;
         public static int FrissitTestModVerzio = 0;
-        public static int ElfelejtettJeszloSzam = -1;
+        public static int ElfelejtettJelszoSzam = -1;
 
         public static FoForm foForm;
 
@@ -137,13 +137,13 @@ namespace Ber
             }
 
             // This must run after the shared data is loaded and before the main window is built,
-            // so the window can read ElfelejtettJeszloSzam; it stays -1 when the switch is absent.
+            // so the window can read ElfelejtettJelszoSzam; it stays -1 when the switch is absent.
             if ((args.GetLength(0) != 0) && (String.Compare(args[0], "JELSZO", StringComparison.OrdinalIgnoreCase) == 0))
             {
                 // Random.Next excludes the upper bound, so the challenge number is 100 to 118
                 // inclusive.
-                ElfelejtettJeszloSzam = new Random().Next(100, 119);
-                MsgBox.Show(String.Format("A {0} számú jelszót írja be!", ElfelejtettJeszloSzam), "Elfelejtett jelszó", MsgButtons.OK, MsgBoxIcon.Shield, MessageBoxDefaultButton.Button1, MsgBoxAnimateStyle.FadeIn, "", "", "");
+                ElfelejtettJelszoSzam = new Random().Next(100, 119);
+                MsgBox.Show(String.Format("A {0} számú jelszót írja be!", ElfelejtettJelszoSzam), "Elfelejtett jelszó", MsgButtons.OK, MsgBoxIcon.Shield, MessageBoxDefaultButton.Button1, MsgBoxAnimateStyle.FadeIn, "", "", "");
             }
 
             foForm = new FoForm();
