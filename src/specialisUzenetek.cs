@@ -35,7 +35,7 @@ namespace Ber
             // Order matters: each step runs only if the stored stage is exactly one below its own
             // number, then raises it by one. Reordering or skipping a call leaves later steps
             // looking already applied.
-            GyakorlatiKepzesKonvezrio();
+            GyakorlatiKepzesKonverzio();
             TobbesJogviszonyParamriportNyilatkozat();
             SzepkartyaNyilatkozat();
             MobilLakhatasNyilatkozat();
@@ -55,25 +55,25 @@ namespace Ber
             if (MsgBox.Kerdes($"DBRep2 mehet?", "Kérdés", MessageBoxDefaultButton.Button2) == MsgBoxDialogResult.No) return;
             using (new HourGlass())
             {
-                List<string> massegek = new List<string>();
+                List<string> uzenetek = new List<string>();
                 // ToList takes a snapshot so rows can be marked for deletion while looping.
-                foreach (JOGEltartott itteseJOGETART in Adatbazis.DB.DbForintBer.JOGEltartott.ToList())
+                foreach (JOGEltartott jogEltartott in Adatbazis.DB.DbForintBer.JOGEltartott.ToList())
                 {
-                    if(itteseJOGETART.ELTARTOTT.SZEMELYAZ != itteseJOGETART.JOGVISZONY.SZEMELYAZ)
+                    if(jogEltartott.ELTARTOTT.SZEMELYAZ != jogEltartott.JOGVISZONY.SZEMELYAZ)
                     {
                         // The same person can appear on several links; Distinct below logs each
                         // message once.
-                        massegek.Add($"Ellenőrizni: VAzon: {itteseJOGETART.JOGVISZONY.SZEMELY.VAzon}, Személy: {Segedeszkoz.TeljesNev(itteseJOGETART.JOGVISZONY.SZEMELY, Segedeszkoz.NevTipus.Mostani)}");
-                        Adatbazis.DB.DbForintBer.DeleteObject(itteseJOGETART);
+                        uzenetek.Add($"Ellenőrizni: VAzon: {jogEltartott.JOGVISZONY.SZEMELY.VAzon}, Személy: {Segedeszkoz.TeljesNev(jogEltartott.JOGVISZONY.SZEMELY, Segedeszkoz.NevTipus.Mostani)}");
+                        Adatbazis.DB.DbForintBer.DeleteObject(jogEltartott);
                         voltKorrekcio = true;
                     }
                 }
                 // Deletions are saved before the raw SQL so the duplicate cleanup sees the already
                 // reduced table.
                 Adatbazis.DB.SaveDB(true, false, false);
-                foreach (string itteseMasseg in massegek.Distinct())
+                foreach (string uzenet in uzenetek.Distinct())
                 {
-                    log.Error(itteseMasseg);
+                    log.Error(uzenet);
                 }
                 // Keeps the lowest ID in each JOGAZON, ELTARTAZ, Honap group. With IDs 5, 9 and 12
                 // in one group, 9 and 12 are deleted.
@@ -92,33 +92,33 @@ namespace Ber
             if (MsgBox.Kerdes($"DBRep3 mehet?", "Kérdés", MessageBoxDefaultButton.Button2) == MsgBoxDialogResult.No) return;
             using (new HourGlass())
             {
-                foreach (VALLAL itteseCeg in Adatbazis.DB.DbForintBer.VALLAL)
+                foreach (VALLAL ceg in Adatbazis.DB.DbForintBer.VALLAL)
                 {
                     // Read once per company so the name lookups below do not query again for each
                     // record.
-                    List<KTGHELY> cegKtgHelyek = itteseCeg.KTGHELY.ToList();
-                    if (itteseCeg.KELLKTG != Allando.KoltseghelyTipusa.Nincs1)
+                    List<KTGHELY> cegKtgHelyek = ceg.KTGHELY.ToList();
+                    if (ceg.KELLKTG != Allando.KoltseghelyTipusa.Nincs1)
                     {
-                        foreach (JOGVISZONY itteseJogviszony in itteseCeg.SZEMELY.SelectMany(s => s.JOGVISZONY))
+                        foreach (JOGVISZONY jogviszony in ceg.SZEMELY.SelectMany(s => s.JOGVISZONY))
                         {
-                            if (itteseJogviszony.KTGHELY.HasValue)
+                            if (jogviszony.KTGHELY.HasValue)
                             {
-                                KTGHELY aKtghely = cegKtgHelyek.FirstOrDefault(k => k.KTGNEV == Segedeszkoz.TeljesNev(itteseJogviszony.SZEMELY, Segedeszkoz.NevTipus.Mostani));
+                                KTGHELY aKtghely = cegKtgHelyek.FirstOrDefault(k => k.KTGNEV == Segedeszkoz.TeljesNev(jogviszony.SZEMELY, Segedeszkoz.NevTipus.Mostani));
                                 if (aKtghely != null)
                                 {
-                                    itteseJogviszony.KTGHELY1 = aKtghely;
+                                    jogviszony.KTGHELY1 = aKtghely;
                                 }
                             }
                         }
 
-                        foreach (SZAMFEJT itteseSzamfejt in itteseCeg.SZEMELY.SelectMany(s => s.JOGVISZONY).SelectMany(jo => jo.SZAMFEJT))
+                        foreach (SZAMFEJT szamfejt in ceg.SZEMELY.SelectMany(s => s.JOGVISZONY).SelectMany(jo => jo.SZAMFEJT))
                         {
-                            if (itteseSzamfejt.KTGHELY != null)
+                            if (szamfejt.KTGHELY != null)
                             {
-                                KTGHELY aKtghely = cegKtgHelyek.FirstOrDefault(k => k.KTGNEV == Segedeszkoz.TeljesNev(itteseSzamfejt));
+                                KTGHELY aKtghely = cegKtgHelyek.FirstOrDefault(k => k.KTGNEV == Segedeszkoz.TeljesNev(szamfejt));
                                 if (aKtghely != null)
                                 {
-                                    itteseSzamfejt.KTGHELY = aKtghely;
+                                    szamfejt.KTGHELY = aKtghely;
                                 }
                             }
                         }
@@ -131,7 +131,7 @@ namespace Ber
         /// <summary>
         /// Gyakorlati képzésről szóló nyilatkozatok átalakítása (csak az üzenet 1x hajtódjon végre)
         /// </summary>
-        private static void GyakorlatiKepzesKonvezrio()
+        private static void GyakorlatiKepzesKonverzio()
         {
             // The stage is raised in memory before the work, and only the SaveDB below stores it
             // with the changes.
@@ -140,16 +140,16 @@ namespace Ber
             // Stage 0 only; this step moves it to 1.
             if (vallalat.UtolsoLekezeltUzenetSzama > 0) return;
             vallalat.UtolsoLekezeltUzenetSzama = 1;
-            foreach (VALLAL itteseCeg in Adatbazis.DB.DbForintBer.VALLAL)
+            foreach (VALLAL ceg in Adatbazis.DB.DbForintBer.VALLAL)
             {
                 // Comparing with true also treats a null flag as false, giving NemFolytat3.
-                if (itteseCeg.NemFotevGyakorlatiKepz == true)
+                if (ceg.NemFotevGyakorlatiKepz == true)
                 {
-                    itteseCeg.GyakorlatiKepzes = Allando.GyakorlatiKepzesTipusa.NemFotevekenysegkent2;
+                    ceg.GyakorlatiKepzes = Allando.GyakorlatiKepzesTipusa.NemFotevekenysegkent2;
                 }
                 else
                 {
-                    itteseCeg.GyakorlatiKepzes = Allando.GyakorlatiKepzesTipusa.NemFolytat3;
+                    ceg.GyakorlatiKepzes = Allando.GyakorlatiKepzesTipusa.NemFolytat3;
                 }
             }
             Adatbazis.DB.SaveDB(true, true, false);
@@ -182,10 +182,10 @@ namespace Ber
                         Adatbazis.DB.DbForintBer.ExecuteStoreCommand(@"INSERT INTO[ParamRiportMezoTipus] ([Azonosito],[LekerdzesAzonosito],[OszlopSQL],[ListabanLatszik],[MegjelenitettNev],[Tipus],[ASNev]) VALUES(253, N'JOGVISZONY', N'JOGVISZONY.HazasKedvMaxOsszeg',1, N'Első házasok kedvezményének összege', N'N', N'JOGVISZONY_ElsoHazasokOsszeg');");
                         // The loop loads each link's dependant and employment but does not change
                         // anything.
-                        foreach (JOGEltartott itteseJOGETART in Adatbazis.DB.DbForintBer.JOGEltartott.ToList())
+                        foreach (JOGEltartott jogEltartott in Adatbazis.DB.DbForintBer.JOGEltartott.ToList())
                         {
-                            int SZELTARTAZON = itteseJOGETART.ELTARTOTT.SZEMELYAZ;
-                            int SZEJOGAZON = itteseJOGETART.JOGVISZONY.SZEMELYAZ;
+                            int eltartottSzemelyAz = jogEltartott.ELTARTOTT.SZEMELYAZ;
+                            int jogviszonySzemelyAz = jogEltartott.JOGVISZONY.SZEMELYAZ;
                         }
 
                         // Same duplicate cleanup as in DBRep2: only the lowest ID per employment,
