@@ -16,9 +16,9 @@ namespace Ber
     /// </summary>
     internal class TagoltUtalas
     {
-        private List<Ber.CustomControls.AtutalasiMegbizasControl.AtutalandoElem> Atutalandok;
+        private List<AtutalasiMegbizasControl.AtutalandoElem> Atutalandok;
 
-        public TagoltUtalas(List<Ber.CustomControls.AtutalasiMegbizasControl.AtutalandoElem> atutalandok)
+        public TagoltUtalas(List<AtutalasiMegbizasControl.AtutalandoElem> atutalandok)
         {
             this.Atutalandok = atutalandok;
         }
@@ -28,45 +28,45 @@ namespace Ber
 
         public bool Elkeszit(string MentesiUtvonal)
         {
-            var firstVallalatiErrol = Atutalandok.FirstOrDefault();
+            var elsoAtutalando = Atutalandok.FirstOrDefault();
             // With no items, no file is written and true is returned.
-            if (firstVallalatiErrol == null) return true;
+            if (elsoAtutalando == null) return true;
             // The source account is taken from the first item and used on every row.
-            var vallalatiSzamlaOssze = firstVallalatiErrol.FizetoSzamlaszamFormazott.Replace("-", "");
+            var forrasSzamlaszam = elsoAtutalando.FizetoSzamlaszamFormazott.Replace("-", "");
             var sorok = new List<string>();
             sorok.Add("Atutalas ,,,,,,,");
             sorok.Add("Forrásszámla,Célszámla,Kedvezményezett neve,Összeg,Dátum,Közlemény1,Közlemény2,Közlemény3");
-            foreach (var itteseAtutalando in Atutalandok)
+            foreach (var atutalando in Atutalandok)
             {
-                string itemlet = "";
-                itemlet += Segedeszkoz.BankszamlaszamFormazas(vallalatiSzamlaOssze, false) + ",";
-                itemlet += itteseAtutalando.KedvSzamlaszamFormazott.Replace(" ", "") + ",";
+                string sor = "";
+                sor += Segedeszkoz.BankszamlaszamFormazas(forrasSzamlaszam, false) + ",";
+                sor += atutalando.KedvSzamlaszamFormazott.Replace(" ", "") + ",";
                 // Bank fields are limited to 32 characters. The remittance text is split into
                 // three 32-character parts: a 70-character text gives parts of 32, 32 and 6
                 // characters, and anything past 96 is dropped.
-                itemlet += $"\"{itteseAtutalando.Kedvezmenyezett.Left(32)}\",";
+                sor += $"\"{atutalando.Kedvezmenyezett.Left(32)}\",";
                 // The cast to int drops any fractional part.
-                itemlet += (int)itteseAtutalando.Osszeg + ",";
+                sor += (int)atutalando.Osszeg + ",";
                 // Items without their own order date use the current payroll date.
-                itemlet += (itteseAtutalando.MegbizasKelte ?? Globalis.AktualisSzamfejtesiDatum).ToString("yyyy.MM.dd") + ",";
-                itemlet += $"\"{itteseAtutalando.Kozlemeny.Left(32)}\",";
-                if (itteseAtutalando.Kozlemeny.Length > 32)
+                sor += (atutalando.MegbizasKelte ?? Globalis.AktualisSzamfejtesiDatum).ToString("yyyy.MM.dd") + ",";
+                sor += $"\"{atutalando.Kozlemeny.Left(32)}\",";
+                if (atutalando.Kozlemeny.Length > 32)
                 {
-                    itemlet += $"\"{itteseAtutalando.Kozlemeny.Substring(32).Left(32)}\",";
+                    sor += $"\"{atutalando.Kozlemeny.Substring(32).Left(32)}\",";
                 }
                 else
                 {
-                    itemlet += "\"\",";
+                    sor += "\"\",";
                 }
-                if (itteseAtutalando.Kozlemeny.Length > 64)
+                if (atutalando.Kozlemeny.Length > 64)
                 {
-                    itemlet += $"\"{itteseAtutalando.Kozlemeny.Substring(64).Left(32)}\"";
+                    sor += $"\"{atutalando.Kozlemeny.Substring(64).Left(32)}\"";
                 }
                 else
                 {
-                    itemlet += $"\"\"";
+                    sor += $"\"\"";
                 }
-                sorok.Add(itemlet);
+                sorok.Add(sor);
             }
             AtutalasFileNev = $"atutalas_{Globalis.AktualisVAzon}_{Segedeszkoz.CleanFileName(Adatbazis.DB.vallalat.VNEV)}_{Globalis.AktualisSzamfejtesiDatum:yyyyMMdd}.csv";
             return Ment(Path.Combine(MentesiUtvonal, AtutalasFileNev), sorok);
