@@ -45,7 +45,7 @@ namespace Ber
             Mezo(EKHOValasztasaChBox = new ChooseBox(), new Label(), "EKHO választása (I/N)");
             Mezo(nemEKHOSzerintAdozoCalcBox = new CalcBox(), nemEKHOSzerintAdozoLabel = new Label(), "Nem EKHO szerint adózó rész");
             Mezo(EKHOsKozteherTeljTextBox = new ChooseBox(), EKHOsKozteherTeljTextBoxLabel = new Label(), "EKHO-s közteher teljesítése (I/N)");
-            Mezo(EKHOSportoloChBox = new ChooseBox(), EKHOSportoloTextBox = new Label(), "EKHO sportoló (I/N)");
+            Mezo(EKHOSportoloChBox = new ChooseBox(), EKHOSportoloLabel = new Label(), "EKHO sportoló (I/N)");
             Mezo(GYEDMelletiMunkavegzesTextBox = new ChooseBox { Betuk = "X" }, new Label(), "GYED melletti munkavégzés (X)");
             Mezo(GYEDMelletiMunkavegzesDatumTolTextBox = new MaskedTextBox(), GYEDMelletiMunkavegzesDatumTolLabel = new Label(), "GYED melletti munka -tól");
             Mezo(GYEDMelletiMunkavegzesDatumIgTextBox = new MaskedTextBox(), GYEDMelletiMunkavegzesDatumIgLabel = new Label(), "GYED melletti munka -ig");
@@ -82,7 +82,7 @@ namespace Ber
             EKHOValasztasaChBox.Validating += EKHOValasztasaChBox_Validating;
             nemEKHOSzerintAdozoCalcBox.Validating += nemEKHOSzerintAdozoCalcBox_Validating;
             szakmTanJarFizModListaControl.Validating += szakmTanJarFizModListaControl_Validating;
-            minJarAlapTagSzochoLista.Enter += minJarAlapTagSzochoLista_Enter_1;
+            minJarAlapTagSzochoLista.Enter += minJarAlapTagSzochoLista_Enter;
             belepTextBox.Enter += belepKilepTextBox_Enter;
             kilepTextBox.Enter += belepKilepTextBox_Enter;
 

@@ -80,7 +80,7 @@ namespace Ber
 
         private ChooseBox KATAValasztasaChBox;
         private ChooseBox EKHOSportoloChBox;
-        private Label EKHOSportoloTextBox;
+        private Label EKHOSportoloLabel;
 
         static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
@@ -784,8 +784,8 @@ namespace Ber
                 EKHOsKozteherTeljTextBoxLabel.Visible = true;
                 EKHOsKozteherTeljTextBoxLabel.Enabled = true;
                 // The chained assignment sets both the label and the flag box at once.
-                EKHOSportoloTextBox.Visible = EKHOSportoloChBox.Visible = true;
-                EKHOSportoloTextBox.Enabled = EKHOSportoloChBox.Enabled = true;
+                EKHOSportoloLabel.Visible = EKHOSportoloChBox.Visible = true;
+                EKHOSportoloLabel.Enabled = EKHOSportoloChBox.Enabled = true;
             }
             else
             {
@@ -797,8 +797,8 @@ namespace Ber
                 EKHOsKozteherTeljTextBox.Enabled = false;
                 EKHOsKozteherTeljTextBoxLabel.Visible = false;
                 EKHOsKozteherTeljTextBoxLabel.Enabled = false;
-                EKHOSportoloTextBox.Visible = EKHOSportoloChBox.Visible = false;
-                EKHOSportoloTextBox.Enabled = EKHOSportoloChBox.Enabled = false;
+                EKHOSportoloLabel.Visible = EKHOSportoloChBox.Visible = false;
+                EKHOSportoloLabel.Enabled = EKHOSportoloChBox.Enabled = false;
             }
         }
 
@@ -849,7 +849,7 @@ namespace Ber
         }
 
 
-        private void minJarAlapTagSzochoLista_Enter_1(object sender, System.EventArgs e)
+        private void minJarAlapTagSzochoLista_Enter(object sender, System.EventArgs e)
         {
             toolTip.Show("2011. évi CLVI. törvény" + 
                          "\n457. § (1) A közkereseti társaságot, a betéti társaságot, a korlátolt felelősségű társaságot, a közös vállalatot, az egyesülést, " +
