@@ -18,7 +18,7 @@ namespace Ber
         {
             public const string Ostermelo_Vallakozo1 = "1";
             public const string Alkalmazott2 = "2";
-            public const string EgyszerusitettFoglalkoztats6 = "6";
+            public const string EgyszerusitettFoglalkoztatas6 = "6";
         }
 
         public static class FoglalkoztatasModja

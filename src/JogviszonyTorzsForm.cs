@@ -864,7 +864,7 @@ namespace Ber
         {
             // The hint appears only when the box is read-only and the record is of this employment
             // character.
-            if ((sender as MaskedTextBox).ReadOnly && jogviszony.FoglalkozasJellege == Allando.FoglalkoztatasJellege.EgyszerusitettFoglalkoztats6)
+            if ((sender as MaskedTextBox).ReadOnly && jogviszony.FoglalkozasJellege == Allando.FoglalkoztatasJellege.EgyszerusitettFoglalkoztatas6)
             {
                 toolTip.Show("A be és kilépés nem változtatható meg ha már van számfejtés a jogviszonyhoz!", (sender as MaskedTextBox));
             }
